@@ -145,6 +145,18 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void PlayStopsWhenHealthRunsOut () {
+		Run(37 * 60);
+		Assert.Equal(0, Script.getHealth());
+		float time = Time.time;
+		Vector3[] enemies = Enemies.Select(e => e.transform.position).ToArray();
+		Run(600);
+		Assert.Equal(time, Time.time);
+		Assert.Equal(enemies, Enemies.Select(e => e.transform.position));
+		Assert.Equal(0, Script.getHealth());
+	}
+
+	[Fact]
 	public void LightPulses () {
 		Run(31);
 		Assert.Equal(Math.Sin(1.5) * 0.1 + 1, GameObject.Find("light").GetComponent<Light>().intensity, 4);

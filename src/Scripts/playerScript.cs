@@ -421,6 +421,9 @@ public class playerScript : MonoBehaviour {
 
 	void dead () {
 
+		//stops play.
+		Time.timeScale = 0;
+
 	}
 
 

@@ -52,8 +52,9 @@ namespace UnityEngine {
 
 	public static class Time {
 		internal static double now;
+		public static float timeScale = 1;
 		public static float time { get { return (float)now; } }
-		public static float deltaTime { get { return 1f / 60; } }
+		public static float deltaTime { get { return timeScale / 60; } }
 	}
 
 	public static class Screen {
@@ -256,12 +257,13 @@ namespace UnityEngine {
 		internal static HashSet<GameObject> doomed = new HashSet<GameObject>();
 		static List<(IEnumerator routine, double at)> waiting = new List<(IEnumerator, double)>();
 
-		//an empty scene at time 0.
+		//an empty scene at time 0, running.
 		public static void Reset () {
 			scene.Clear();
 			doomed.Clear();
 			waiting.Clear();
 			Time.now = 0;
+			Time.timeScale = 1;
 		}
 
 		internal static void Resume (IEnumerator routine) {
