@@ -53,7 +53,7 @@ public class UIScript : MonoBehaviour {
 
 		//turns player's position into screen space.
 		iconPosition = Camera.main.WorldToScreenPoint(player.transform.position);
-		iconPosition.y = (Screen.height - iconPosition.y) - (48);
+		iconPosition.y = (Screen.height - iconPosition.y) - 48;
 		iconPosition += new Vector3(iconOffset, iconOffset, 0);
 
 		//displays icon.

@@ -86,7 +86,7 @@ public class playerScript : MonoBehaviour {
 		mousePos = Camera.main.ScreenToWorldPoint(mousePos);
 
 		//Left mouse is held, more nodes are created.
-		if (Input.GetKey(KeyCode.Mouse0) && index < vertexCount && index != vertexCount && !m_reloading)
+		if (Input.GetKey(KeyCode.Mouse0) && index < vertexCount && !m_reloading)
 			renderLines();
 		//if not, revert back to original values.
 		else if (!Input.GetKey(KeyCode.Mouse0))
